@@ -291,6 +291,10 @@ public class Player : MonoBehaviour
             {
                 canFire = true;
             }
+            else if (Input.GetButtonDown(fire) && activeSB == null)
+            {
+                ShowReloading();
+            }
         }
         else
         {
