@@ -100,10 +100,7 @@ public static class MainScene
 
     static GameObject CannonBallPrefab()
     {
-        GameObject cannonBall = Prefab("CannonBall");
-        cannonBall.layer = ShotLayer;
-        cannonBall.AddComponent<Rigidbody2D>();
-        cannonBall.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
+        GameObject cannonBall = ShotPrefab("CannonBall", 0.3f);
         cannonBall.AddComponent<Animator>();
         cannonBall.AddComponent<CannonBall>();
         return cannonBall;
@@ -111,13 +108,20 @@ public static class MainScene
 
     static GameObject BallPrefab()
     {
-        GameObject ball = Prefab("Ball");
-        ball.layer = ShotLayer;
-        ball.AddComponent<Rigidbody2D>();
-        ball.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+        GameObject ball = ShotPrefab("Ball", 0.5f);
         ball.AddComponent<AudioSource>();
         ball.AddComponent<BallMovement>().BounceSound = new AudioClip("BounceSound");
         return ball;
+    }
+
+    // The ball and the cannon balls: square boxes with a body, on the layer that passes the middle wall.
+    static GameObject ShotPrefab(string name, float size)
+    {
+        GameObject shot = Prefab(name);
+        shot.layer = ShotLayer;
+        shot.AddComponent<Rigidbody2D>();
+        shot.AddComponent<BoxCollider2D>().size = new Vector2(size, size);
+        return shot;
     }
 
     static GameObject KrakenPrefab()
