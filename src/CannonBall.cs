@@ -4,7 +4,7 @@ public class CannonBall : MonoBehaviour
 {
     public Vector2 Direction;
     public Player ForPlayer;
-    public float Speed = 12f;
+    public float Speed = 20f;
 
     bool isImpact;
 
@@ -20,9 +20,7 @@ public class CannonBall : MonoBehaviour
         if(!isImpact)
         {
             Rigidbody2D body = GetComponent<Rigidbody2D>();
-            // Multiplies by deltaTime, so the cannon ball's speed depends on frame time; at 60 fps
-            // it is 12 * 100 / 60, or 20 units per second.
-            body.velocity = Direction.normalized * Time.deltaTime * Speed * 100;
+            body.velocity = Direction.normalized * Speed;
         }
 	}
 

@@ -158,11 +158,13 @@ public class GameController : MonoBehaviour
         // Take out the old objects
         if(Player1 != null)
         {
+            Destroy(Player1.activeSB);
             Destroy(Player1.gameObject);
         }
 
         if(Player2 != null)
         {
+            Destroy(Player2.activeSB);
             Destroy(Player2.gameObject);
         }
 

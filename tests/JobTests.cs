@@ -150,8 +150,12 @@ public class JobTests : SceneTest
         Engine.Play(2.2f);
         Assert.Equal(1, Heard("sound Kraken(Clone) ShipBreakSound"));
 
+        // The winner hits the lost ship just before the reset; the new board drops both bubbles.
+        Press(leftLost ? "Fire2" : "Fire1");
         Engine.Play(1);
         Assert.True(loser == null);
+        Assert.Equal(2, Seen.Count(seen => seen.EndsWith("SpeachBubble(Clone) shown")));
+        Assert.Null(GameObject.Find("SpeachBubble(Clone)"));
         Assert.Equal((5, 5), (left.CurrentLives, right.CurrentLives));
         Rigidbody2D ball = Game.BallScript.GetComponent<Rigidbody2D>();
         Engine.Play(2.9f);
