@@ -154,7 +154,7 @@ public class JobTests : SceneTest
         Press(leftLost ? "Fire2" : "Fire1");
         Engine.Play(1);
         Assert.True(loser == null);
-        Assert.Equal(2, Seen.Count(seen => seen.EndsWith("SpeachBubble(Clone) shown")));
+        Assert.Equal(2, Heard("SpeachBubble(Clone) shown"));
         Assert.Null(GameObject.Find("SpeachBubble(Clone)"));
         Assert.Equal((5, 5), (left.CurrentLives, right.CurrentLives));
         Rigidbody2D ball = Game.BallScript.GetComponent<Rigidbody2D>();
