@@ -5,19 +5,19 @@ public class CameraController : MonoBehaviour
     public GameObject WaterPrefab;
     public GameObject IslandPrefab;
 
-    Vector3 topLeft;
-    Vector3 bottomRight;
+    Vector3 bottomLeft;
+    Vector3 topRight;
 
 	// Use this for initialization
 	void Start ()
     {
-        // Determine the northwest corner, which will be an approximation
-        // of the top left of the viewport
-        topLeft = GetComponent<Camera>().ScreenToWorldPoint(Vector3.zero);
+        // Determine the southwest corner, which will be an approximation
+        // of the bottom left of the viewport
+        bottomLeft = GetComponent<Camera>().ScreenToWorldPoint(Vector3.zero);
 
-        // Determine the southeast corner, which will be an approximation
-        // of the bottom right of the viewport
-        bottomRight = GetComponent<Camera>().ScreenToWorldPoint(new Vector3(GetComponent<Camera>().pixelWidth, GetComponent<Camera>().pixelHeight, 0));
+        // Determine the northeast corner, which will be an approximation
+        // of the top right of the viewport
+        topRight = GetComponent<Camera>().ScreenToWorldPoint(new Vector3(GetComponent<Camera>().pixelWidth, GetComponent<Camera>().pixelHeight, 0));
 
         spawnWater();
         spawnWalls();
@@ -34,10 +34,10 @@ public class CameraController : MonoBehaviour
     {
         GameObject sea = new GameObject("Sea");
 
-        float width = bottomRight.x - topLeft.x;
-        // Same as bottomRight.y minus topLeft.y; ScreenToWorldPoint of the pixel origin gives the
+        float width = topRight.x - bottomLeft.x;
+        // Same as topRight.y minus bottomLeft.y; ScreenToWorldPoint of the pixel origin gives the
         // bottom-left, so this is positive.
-        float height = -(topLeft.y - bottomRight.y);
+        float height = -(bottomLeft.y - topRight.y);
 
         float prefabSize = WaterPrefab.GetComponent<Renderer>().bounds.size.x;
         
@@ -72,9 +72,9 @@ public class CameraController : MonoBehaviour
         BoxCollider2D leftWallCollider = leftWall.AddComponent<BoxCollider2D>();
         // Height is the viewport height plus one, so the side walls overlap the top and bottom
         // walls at the corners.
-        leftWallCollider.size = new Vector2(1, -(topLeft.y - bottomRight.y) + 1);
+        leftWallCollider.size = new Vector2(1, -(bottomLeft.y - topRight.y) + 1);
         // Position the wall half its width left of the viewport
-        leftWall.transform.position = new Vector3(topLeft.x - (leftWallCollider.size.x / 2), transform.position.y);
+        leftWall.transform.position = new Vector3(bottomLeft.x - (leftWallCollider.size.x / 2), transform.position.y);
         leftWall.transform.SetParent(wallParent.transform, true);
         // BallMovement identifies the side walls by name, so "LeftWall" and "RightWall" must keep
         // these names; CannonBall uses the tag.
@@ -82,24 +82,22 @@ public class CameraController : MonoBehaviour
 
         GameObject rightWall = new GameObject("RightWall");
         BoxCollider2D rightWallCollider = rightWall.AddComponent<BoxCollider2D>();
-        rightWallCollider.size = new Vector2(1, -(topLeft.y - bottomRight.y) + 1);
-        rightWall.transform.position = new Vector3(bottomRight.x + (rightWallCollider.size.x / 2), transform.position.y);
+        rightWallCollider.size = new Vector2(1, -(bottomLeft.y - topRight.y) + 1);
+        rightWall.transform.position = new Vector3(topRight.x + (rightWallCollider.size.x / 2), transform.position.y);
         rightWall.transform.SetParent(wallParent.transform, true);
         rightWall.tag = "Wall";
 
         GameObject topWall = new GameObject("TopWall");
         BoxCollider2D topWallCollider = topWall.AddComponent<BoxCollider2D>();
-        topWallCollider.size = new Vector2(bottomRight.x - topLeft.x + 1,1);
-        // bottomRight.y is the screen top in world space, so this wall sits just above the view
-        // despite the corner names.
-        topWall.transform.position = new Vector3(transform.position.x, bottomRight.y + (topWallCollider.size.y / 2));
+        topWallCollider.size = new Vector2(topRight.x - bottomLeft.x + 1,1);
+        topWall.transform.position = new Vector3(transform.position.x, topRight.y + (topWallCollider.size.y / 2));
         topWall.transform.SetParent(wallParent.transform, true);
         topWall.tag = "Wall";
 
         GameObject bottomWall = new GameObject("BottomWall");
         BoxCollider2D bottomWallCollider = bottomWall.AddComponent<BoxCollider2D>();
-        bottomWallCollider.size = new Vector2(bottomRight.x - topLeft.x + 1,1);
-        bottomWall.transform.position = new Vector3(transform.position.x, topLeft.y - (bottomWallCollider.size.y / 2));
+        bottomWallCollider.size = new Vector2(topRight.x - bottomLeft.x + 1,1);
+        bottomWall.transform.position = new Vector3(transform.position.x, bottomLeft.y - (bottomWallCollider.size.y / 2));
         bottomWall.transform.SetParent(wallParent.transform, true);
         bottomWall.tag = "Wall";
     }
@@ -107,7 +105,7 @@ public class CameraController : MonoBehaviour
     void spawnIsland()
     {
         // Places the island just above the top of the view, 0.2 units past the edge.
-        Vector3 position = new Vector3(0, bottomRight.y + 0.2f, 0);
+        Vector3 position = new Vector3(0, topRight.y + 0.2f, 0);
         GameObject island = Instantiate(IslandPrefab, position, Quaternion.identity) as GameObject;
     }
 }
