@@ -27,7 +27,7 @@ public class Player : MonoBehaviour
     /// <summary>
     /// max the player can reach when accelerating
     /// </summary>
-    public float MaxSpeed = 7.0f;
+    public float MaxSpeed = MAXSPEED;
 
     public PLAYER_NUMBER PlayerNumber;
 
